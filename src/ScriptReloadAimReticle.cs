@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class ScriptReloadAimReticle : MonoBehaviour {
+	
+	static public ScriptReloadAimReticle instance;
+
+	/// <summary>
+	/// Keeps only the first instance across scene loads; a copy in a reloaded scene removes itself
+	/// at once.
+	/// </summary>
+	void Awake(){
+  		if(instance){
+   			Debug.Log("destroy"); 
+			DestroyImmediate(gameObject);
+			return;
+  		} else {
+			Debug.Log("dont destroy");  
+			DontDestroyOnLoad(gameObject); 
+			instance = this;
+		}
+	}	   
+	
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}
