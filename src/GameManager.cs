@@ -134,6 +134,7 @@ public class GameManager : MonoBehaviour {
 	void LateUpdate () {
 		if (enemies < 20) {
 			enemies++	;
+			makeMonster();
 		}
 		
 		// Spawns one ship per frame until 18 exist.

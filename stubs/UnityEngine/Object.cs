@@ -25,6 +25,7 @@ namespace UnityEngine {
 			GameObject source = original is Component c ? c.gameObject : (GameObject)original;
 			GameObject clone = Clone(source, null);
 			clone.name = source.name + "(Clone)";
+			Physics.all = null;
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
 			Host.AwakeAll(clone);
@@ -62,6 +63,7 @@ namespace UnityEngine {
 
 		public static void DestroyImmediate(Object obj) {
 			if (obj is null || obj.destroyed) return;
+			Physics.all = null;
 			if (obj is GameObject go) {
 				foreach (Transform child in go.transform.children.ToArray()) DestroyImmediate(child.gameObject);
 				foreach (Component c in go.components) c.destroyed = true;
@@ -72,6 +74,10 @@ namespace UnityEngine {
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
 			}
+		}
+
+		public static Object[] FindObjectsOfType(Type type) {
+			return Host.scene.Where(go => go.activeInHierarchy).SelectMany(go => go.components).Where(c => type.IsInstanceOfType(c)).ToArray();
 		}
 
 		public static void DontDestroyOnLoad(Object target) {
@@ -92,6 +98,7 @@ namespace UnityEngine {
 			this.name = name;
 			components.Add(new Transform { gameObject = this });
 			Host.scene.Add(this);
+			Physics.all = null;
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
@@ -116,6 +123,7 @@ namespace UnityEngine {
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);
+			Physics.all = null;
 			if (Host.playing && Host.scene.Contains(this) && activeInHierarchy) Host.Awake(c);
 			return c;
 		}
@@ -198,9 +206,14 @@ namespace UnityEngine {
 	public sealed class Transform : Component {
 		internal List<Transform> children = new List<Transform>();
 		Transform parentTransform;
-		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
+		Vector3 position0;
+		Quaternion rotation0 = Quaternion.identity;
+		Vector3 scale0 = Vector3.one;
+		// Counts the changes, so that physics can keep a collider's box while it stays put.
+		internal int version;
+		public Vector3 localPosition { get { return position0; } set { position0 = value; version++; } }
+		public Quaternion localRotation { get { return rotation0; } set { rotation0 = value; version++; } }
+		public Vector3 localScale { get { return scale0; } set { scale0 = value; version++; } }
 
 		public Transform parent {
 			get { return parentTransform; }

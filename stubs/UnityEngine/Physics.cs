@@ -22,10 +22,19 @@ namespace UnityEngine {
 			max = -min;
 			return true;
 		}
+		// The world box of a root object is kept until its transform or shape changes.
+		Vector3 keptLocalMin, keptLocalMax, keptMin, keptMax;
+		int keptVersion = -1;
 		internal bool Bounds(out Vector3 min, out Vector3 max) {
+			Transform t = transform;
 			min = max = Vector3.zero;
 			if (!LocalBox(out Vector3 lmin, out Vector3 lmax)) return false;
-			Matrix4x4 m = transform.localToWorldMatrix;
+			if (keptVersion == t.version && t.parent == null && lmin == keptLocalMin && lmax == keptLocalMax) {
+				min = keptMin;
+				max = keptMax;
+				return true;
+			}
+			Matrix4x4 m = t.localToWorldMatrix;
 			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 			max = -min;
 			for (int i = 0; i < 8; i++) {
@@ -33,6 +42,11 @@ namespace UnityEngine {
 				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
 				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
 			}
+			keptVersion = t.version;
+			keptLocalMin = lmin;
+			keptLocalMax = lmax;
+			keptMin = min;
+			keptMax = max;
 			return true;
 		}
 	}
@@ -107,10 +121,13 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
+		// Every collider in the scene, made again when the scene changes.
+		internal static Collider[] all;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		internal static IEnumerable<Collider> Colliders() {
-			return Host.scene.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Collider>()).Where(c => c.enabled);
+			if (all == null) all = Host.scene.SelectMany(go => go.components).OfType<Collider>().ToArray();
+			foreach (Collider c in all) if (c.enabled && !c.destroyed && c.gameObject.activeInHierarchy) yield return c;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) {

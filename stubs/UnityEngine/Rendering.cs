@@ -86,12 +86,17 @@ namespace UnityEngine {
 		public void RecalculateBounds() { }
 		public void Optimize() { }
 
+		Vector3[] boxOf;
+		Vector3 boxMin, boxMax;
 		internal bool LocalBox(out Vector3 min, out Vector3 max) {
-			min = max = Vector3.zero;
-			if (vertices.Length == 0) return false;
-			min = new Vector3(vertices.Min(v => v.x), vertices.Min(v => v.y), vertices.Min(v => v.z));
-			max = new Vector3(vertices.Max(v => v.x), vertices.Max(v => v.y), vertices.Max(v => v.z));
-			return true;
+			if (boxOf != vertices && vertices.Length > 0) {
+				boxOf = vertices;
+				boxMin = new Vector3(vertices.Min(v => v.x), vertices.Min(v => v.y), vertices.Min(v => v.z));
+				boxMax = new Vector3(vertices.Max(v => v.x), vertices.Max(v => v.y), vertices.Max(v => v.z));
+			}
+			min = boxMin;
+			max = boxMax;
+			return vertices.Length > 0;
 		}
 	}
 
