@@ -15,12 +15,15 @@ public class Play : IDisposable {
 	protected PlayerMove playerMove;
 	protected GameObject player;
 
+	// The player is held where the level puts it, so that no fall crashes it into a ship by chance
+	// and it stays in front of what a test places.
 	public Play () {
 		Level.Start();
+		player = GameObject.Find("PlayerCube");
+		player.rigidbody.useGravity = false;
 		Host.Frames(20);
 		game = Get<GameManager>("GameManager");
 		playerMove = Get<PlayerMove>("MainCamera");
-		player = GameObject.Find("PlayerCube");
 	}
 
 	public virtual void Dispose () { Assert.Empty(Host.errors); }
@@ -36,12 +39,6 @@ public class Play : IDisposable {
 	}
 	protected static void SetField (object script, string name, object value) {
 		script.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
-	}
-
-	// Holds the player still where it is, so that it stays put in front of what a test places.
-	protected void HoldPlayer () {
-		player.rigidbody.useGravity = false;
-		player.rigidbody.velocity = Vector3.zero;
 	}
 
 	// A point straight ahead of the camera.

@@ -8,7 +8,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void BoostAddsSpeedAlongTheViewOnceEveryTwoSecondsAndHoldsTheCapOff () {
-		HoldPlayer();
 		Host.Frame(KeyCode.D);
 		Assert.Equal(1200f, Vector3.Dot(Velocity, Camera.main.transform.forward), 1);
 		Host.Frames(55, KeyCode.D);
@@ -19,7 +18,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void WalkPushesOnlyWithABlockJustBelow () {
-		HoldPlayer();
 		Host.Frame(KeyCode.W);
 		Assert.Equal(Vector3.zero, Velocity);
 		Block(player.transform.position + new Vector3(0, -12, 0), new Vector3(20, 4, 20));
@@ -29,7 +27,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void SpaceDivesAndClimbsBrakesOrGlidesByThePitch () {
-		HoldPlayer();
 		// Looking up 30 degrees, level, then down 50 degrees.
 		float[] mouseY = { 12.5f, -12.5f, -20.8333f };
 		// The dive comes first, so the brake also lifts a little: 200 along (0, -10, 50).
@@ -75,7 +72,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void LasersFireTwoBoltsASecondWhileAmmoLasts () {
-		HoldPlayer();
 		Host.Frame(KeyCode.Mouse0);
 		Assert.Equal(2, PlayerLasers());
 		Assert.Equal(99, playerMove.weaponAmmoCount[3]);
@@ -92,7 +88,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void RocketsLockAShipAtTheCentreAndTheChaserHitsItFor60 () {
-		HoldPlayer();
 		ScriptShip ship = GameObject.FindGameObjectsWithTag("Ship")[0].GetComponent<ScriptShip>();
 		ship.enabled = false;
 		ship.transform.position = Ahead(200);
@@ -110,7 +105,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void PistolHurtsAnEnemyInRangeAndMarksTheKillButNotOutOfRange () {
-		HoldPlayer();
 		playerMove.weaponCurrent = 1;
 		// Enemies stay within z 600, so the view turns from the field's end to the side.
 		Host.Mouse(18, 0);
@@ -137,7 +131,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void GrapplePullsTowardABlockInReachUntilReleased () {
-		HoldPlayer();
 		Block(Ahead(1500), new Vector3(50, 50, 50));
 		Host.Frame(KeyCode.E);
 		Assert.Equal(Vector3.zero, playerMove.grapplePos);
@@ -169,7 +162,6 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void CrashShowsThePlaneEffectBlastsEnemiesAndDamagesShips () {
-		HoldPlayer();
 		PlayerCubeMove body = player.GetComponent<PlayerCubeMove>();
 		SphereEnemy enemy = Spawn("SphereEnemy", player.transform.position + new Vector3(100, 0, 0)).GetComponent<SphereEnemy>();
 		enemy.enabled = false;

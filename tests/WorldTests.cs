@@ -25,7 +25,6 @@ public class WorldTests : Play {
 	}
 
 	PickupAmmo TouchPickup (int ammoType) {
-		HoldPlayer();
 		PickupAmmo pickup = (PickupAmmo)Object.FindObjectsOfType(typeof(PickupAmmo))[0];
 		SetField(pickup, "ammoType", ammoType);
 		SetField(pickup, "ammoCount", 11);
@@ -51,7 +50,6 @@ public class WorldTests : Play {
 
 	[Fact]
 	public void GlowingBoxIsDrawnInRefillsAndScoresAndIsReplacedBelowTheGround () {
-		HoldPlayer();
 		GameObject[] cubes = Named("CubePickup(Clone)");
 		Vector3 at = player.transform.position;
 		cubes[0].transform.position = at + new Vector3(0, 0, 100);
@@ -112,7 +110,6 @@ public class WorldTests : Play {
 
 	[Fact]
 	public void ShipLaserHurtsByShooterSizeAndPassesItsOwnShipAndThePlayer () {
-		HoldPlayer();
 		ScriptShip ship = Ships()[0];
 		ship.enabled = false;
 		SphereLaser own = Spawn("SphereLaser", ship.transform.position).GetComponent<SphereLaser>();
@@ -225,7 +222,6 @@ public class WorldTests : Play {
 
 	[Fact]
 	public void MusicSphereSetsItsLoopVolumeFromThePlayersSpeedThenItDecays () {
-		HoldPlayer();
 		GameMusic music = Get<GameMusic>("GameMusic");
 		player.transform.position = GameObject.Find("SphereMusic2").transform.position;
 		player.rigidbody.velocity = new Vector3(0, 0, 50);
