@@ -31,18 +31,18 @@ public class RoundTests : Play {
 
 	[Fact]
 	public void ClearingTheShipsAddsTheWholeSecondsLeftAndSubmitsTheScore () {
-		Host.Frames(100);
+		Host.Frames(110);
 		GameObject[] ships = GameObject.FindGameObjectsWithTag("Ship");
 		foreach (GameObject ship in ships) ship.GetComponent<ScriptShip>().health = -1;
-		// 120 frames in, 2 s of the 300 are gone: 298 whole seconds are left.
+		// 130 frames in, 297.83 s of the 300 are left, and only the 297 whole seconds count.
 		string page = Page(1);
-		Assert.Equal(298 * 50, game.bestScore);
-		Assert.Contains("page: kongregate.stats.submit score " + (298 * 50), page);
+		Assert.Equal(297 * 50, game.bestScore);
+		Assert.Contains("page: kongregate.stats.submit score " + (297 * 50), page);
 		Assert.Equal(0, game.shipsKilled);
-		Host.Frames(20);
+		Host.Frames(60);
 		Assert.All(ships, ship => Assert.True(ship == null));
 		Assert.Equal(18, GameObject.FindGameObjectsWithTag("Ship").Length);
-		Assert.Contains("Best:" + (298 * 50), Hud);
+		Assert.Contains("Best:" + (297 * 50), Hud);
 	}
 
 	[Fact]
