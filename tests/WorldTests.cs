@@ -221,6 +221,32 @@ public class WorldTests : Play {
 	}
 
 	[Fact]
+	public void EnemyShowsItsSideFrontOrBackByHowItMovesAgainstThePlayersView () {
+		game.enemyId = 1;
+		SphereEnemy enemy = Spawn("SphereEnemy", new Vector3(0, 300, 0)).GetComponent<SphereEnemy>();
+		Host.Frame();
+		Renderer plane = enemy.transform.Find("Plane").renderer;
+		Vector3[] moves = { Vector3.right, Vector3.forward, -Vector3.right, Vector3.back };
+		string[] shown = { "enemy1 -1", "enemy2 1", "enemy1 1", "enemy3 1" };
+		for (int i = 0; i < 4; i++) {
+			enemy.rigidbody.velocity = moves[i] * 100;
+			Host.Frame();
+			Assert.Equal(shown[i], plane.material.name + " " + plane.material.mainTextureScale.x);
+		}
+	}
+
+	[Fact]
+	public void ShipShieldGlowFadesAndTheShieldRegenerates () {
+		ScriptShip ship = Ships()[0];
+		ship.shield = 50;
+		ship.shieldGlow = 50;
+		Host.Frames(10);
+		Assert.Equal(40f, ship.shieldGlow);
+		Assert.Equal(0.4f, ship.transform.Find("SphereShield").renderer.material.color.a, 3);
+		Assert.Equal(50f + 10 * 0.5f / 60f, ship.shield, 3);
+	}
+
+	[Fact]
 	public void MusicSphereSetsItsLoopVolumeFromThePlayersSpeedThenItDecays () {
 		GameMusic music = Get<GameMusic>("GameMusic");
 		player.transform.position = GameObject.Find("SphereMusic2").transform.position;
