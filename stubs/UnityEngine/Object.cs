@@ -93,7 +93,6 @@ namespace UnityEngine {
 		public int layer;
 		public bool activeSelf = true;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			components.Add(new Transform { gameObject = this });
@@ -163,7 +162,6 @@ namespace UnityEngine {
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Light light { get { return gameObject.light; } }
-		public Collider collider { get { return gameObject.collider; } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 

@@ -110,7 +110,6 @@ namespace UnityEngine {
 	public sealed class Collision {
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct RaycastHit {

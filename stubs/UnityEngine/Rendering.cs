@@ -73,10 +73,6 @@ namespace UnityEngine {
 			set { subMeshes = new List<int[]> { value }; }
 		}
 		public int[] GetTriangles(int submesh) { return subMeshes[submesh]; }
-		public void SetTriangles(int[] triangles, int submesh) {
-			while (subMeshes.Count <= submesh) subMeshes.Add(new int[0]);
-			subMeshes[submesh] = triangles;
-		}
 		public void Clear() {
 			vertices = new Vector3[0];
 			uv = new Vector2[0];
@@ -140,8 +136,7 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
