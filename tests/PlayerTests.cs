@@ -105,7 +105,12 @@ public class PlayerTests : Play {
 
 	[Fact]
 	public void PistolHurtsAnEnemyInRangeAndMarksTheKillButNotOutOfRange () {
-		playerMove.weaponCurrent = 1;
+		// The pistol is chosen before Start, as the inspector would, and the round keeps it.
+		Level.Start();
+		GameObject.Find("PlayerCube").rigidbody.useGravity = false;
+		Get<PlayerMove>("MainCamera").weaponCurrent = 1;
+		Host.Frames(20);
+		Assert.Equal(1, Get<PlayerMove>("MainCamera").weaponCurrent);
 		// Enemies stay within z 600, so the view turns from the field's end to the side.
 		Host.Mouse(18, 0);
 		Host.Frame();
