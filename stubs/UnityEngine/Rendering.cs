@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine, which is not rebuilt: rendering and sound are not done; their
 // components and assets only hold the values the scripts set on them.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
@@ -65,14 +64,11 @@ namespace UnityEngine {
 	public class Mesh : Object {
 		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		List<int[]> subMeshes = new List<int[]> { new int[0] };
+		public int[] triangles = new int[0];
 
-		public int subMeshCount { get { return subMeshes.Count; } }
-		public int[] triangles {
-			get { return subMeshes.SelectMany(t => t).ToArray(); }
-			set { subMeshes = new List<int[]> { value }; }
-		}
-		public int[] GetTriangles(int submesh) { return subMeshes[submesh]; }
+		// Meshes here are made from a single triangle list, so each has one sub-mesh.
+		public int subMeshCount { get { return 1; } }
+		public int[] GetTriangles(int submesh) { return triangles; }
 		public void Clear() {
 			vertices = new Vector3[0];
 			uv = new Vector2[0];
