@@ -31,7 +31,11 @@ public class Play : IDisposable {
 	protected static T Get<T> (string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
 	protected static GameObject[] Named (string name) {
-		return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Select(t => ((Transform)t).gameObject).Where(go => go.name == name).ToArray();
+		return All<Transform>().Select(t => t.gameObject).Where(go => go.name == name).ToArray();
+	}
+
+	protected static T[] All<T> () where T : Component {
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 	}
 
 	protected static object Field (object script, string name) {

@@ -67,7 +67,7 @@ public class PlayerTests : Play {
 	}
 
 	static int PlayerLasers () {
-		return Object.FindObjectsOfType(typeof(SphereLaser)).Count(l => ((SphereLaser)l).ignoreId == -1);
+		return All<SphereLaser>().Count(l => l.ignoreId == -1);
 	}
 
 	[Fact]
@@ -95,7 +95,7 @@ public class PlayerTests : Play {
 		Assert.Equal(ship.shipId, Field(playerMove, "lockShipId"));
 		Host.Frame(KeyCode.Mouse0);
 		Assert.Equal(9, playerMove.weaponAmmoCount[4]);
-		ScriptChaser chaser = (ScriptChaser)Object.FindObjectsOfType(typeof(ScriptChaser)).Single();
+		ScriptChaser chaser = All<ScriptChaser>().Single();
 		Assert.Equal(ship.shipId, chaser.targetId);
 		Host.Frames(60);
 		Assert.True(chaser == null);

@@ -16,7 +16,7 @@ public class WorldTests : Play {
 			Assert.True(Vector3.Distance(block.transform.position, Vector3.zero) >= 300);
 			Assert.All(blocks.Where(other => other != block), other => Assert.True(Vector3.Distance(block.transform.position, other.transform.position) >= 300));
 		}
-		PickupAmmo[] pickups = Object.FindObjectsOfType(typeof(PickupAmmo)).Cast<PickupAmmo>().ToArray();
+		PickupAmmo[] pickups = All<PickupAmmo>();
 		Assert.InRange(pickups.Length, 8, 40);
 		foreach (PickupAmmo pickup in pickups) {
 			float y = pickup.transform.parent.position.y;
@@ -25,7 +25,7 @@ public class WorldTests : Play {
 	}
 
 	PickupAmmo TouchPickup (int ammoType) {
-		PickupAmmo pickup = (PickupAmmo)Object.FindObjectsOfType(typeof(PickupAmmo))[0];
+		PickupAmmo pickup = All<PickupAmmo>()[0];
 		SetField(pickup, "ammoType", ammoType);
 		SetField(pickup, "ammoCount", 11);
 		player.transform.position = pickup.transform.position;
@@ -66,7 +66,7 @@ public class WorldTests : Play {
 		Assert.Equal(10, Named("CubePickup(Clone)").Length);
 	}
 
-	static ScriptShip[] Ships () { return Object.FindObjectsOfType(typeof(ScriptShip)).Cast<ScriptShip>().ToArray(); }
+	static ScriptShip[] Ships () { return All<ScriptShip>(); }
 
 	[Fact]
 	public void ShipsTakeTeamSizeAndHealthByIdAndWrapAtTheEnds () {
@@ -92,7 +92,7 @@ public class WorldTests : Play {
 		SphereLaser laser = null;
 		for (int i = 0; i < 420 && laser == null; i++) {
 			Host.Frame();
-			laser = Object.FindObjectsOfType(typeof(SphereLaser)).Cast<SphereLaser>().FirstOrDefault(l => l.ignoreId >= 0);
+			laser = All<SphereLaser>().FirstOrDefault(l => l.ignoreId >= 0);
 		}
 		ScriptShip shooter = Ships().Single(s => s.shipId == laser.ignoreId);
 		GameObject target = (GameObject)Field(shooter, "targetShip");
@@ -186,7 +186,7 @@ public class WorldTests : Play {
 		Assert.True(rocket == null);
 	}
 
-	static SphereEnemy[] Enemies () { return Object.FindObjectsOfType(typeof(SphereEnemy)).Cast<SphereEnemy>().ToArray(); }
+	static SphereEnemy[] Enemies () { return All<SphereEnemy>(); }
 
 	[Fact]
 	public void EnemiesTakeTheirTypeFromTheirId () {
