@@ -112,6 +112,7 @@ public class WorldTests : Play {
 	public void ShipLaserHurtsByShooterSizeAndPassesItsOwnShipAndThePlayer () {
 		ScriptShip ship = Ships()[0];
 		ship.enabled = false;
+		ship.transform.position = new Vector3(0, 600, -3000);
 		SphereLaser own = Spawn("SphereLaser", ship.transform.position).GetComponent<SphereLaser>();
 		own.ignoreId = ship.shipId;
 		SphereLaser playerShot = Spawn("SphereLaser", player.transform.position).GetComponent<SphereLaser>();

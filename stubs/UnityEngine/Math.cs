@@ -200,7 +200,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static System.Random generator = new System.Random(1);
+		internal static System.Random generator = new System.Random(1);
 		public static int Range(int min, int max) { return min >= max ? min : generator.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 	}
