@@ -21,6 +21,8 @@ public static class Level {
 		Host.Register("rockWall4_diffuse", new Texture2D { name = "rockWall4_diffuse" });
 		RegisterPrefabs();
 		Host.LoadLevel(Build);
+		// Kept over LoadLevel by its own Awake, so it belongs to a scene loaded once.
+		Make("KongregateAPI", null, typeof(KongregateAPI));
 	}
 
 	static GameObject Make (string name, Transform parent, params Type[] components) {
@@ -75,7 +77,6 @@ public static class Level {
 		Make("PlaneFX", null, typeof(PlaneFX), typeof(MeshRenderer), typeof(ScriptReloadPlaneFX)).renderer.enabled = false;
 		Make("PublicShip", null, typeof(PublicShip));
 		Make("CreateShape", null, typeof(CreateShape));
-		Make("KongregateAPI", null, typeof(KongregateAPI));
 
 		GameObject music = Make("GameMusic", null, typeof(GameMusic), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource));
 		music.GetComponent<GameMusic>().sounds = new float[3];

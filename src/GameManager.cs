@@ -170,6 +170,7 @@ public class GameManager : MonoBehaviour {
 	void OnGUI () {
         if (GUI.Button(new Rect(20,20,200,25), "Restart(Tab to toggle cursor)")) {
 			Application.LoadLevel(Application.loadedLevel);
+			cubePickups = 0;
 			gameRestart();
 		}
         if (GUI.Button(new Rect(20,46,70,25), strMusic)) {

@@ -61,12 +61,13 @@ public class RoundTests : Play {
 		Host.Click("Restart(Tab to toggle cursor)");
 		Host.Frames(25);
 		Assert.True(oldBlock == null);
-		foreach (string kept in new[] { "GameManager", "PlayerCube", "MainCamera", "GUITextScore", "GUITextMessage", "DirectionalLight1", "AimKill", "SphereGrapple", "PlaneFX" })
+		foreach (string kept in new[] { "GameManager", "PlayerCube", "MainCamera", "GUITextScore", "GUITextMessage", "DirectionalLight1", "AimKill", "SphereGrapple", "PlaneFX", "KongregateAPI" })
 			Assert.Single(Named(kept));
 		Assert.Same(game, Get<GameManager>("GameManager"));
 		Assert.Equal(0, game.score);
 		Assert.Equal(80, GameObject.FindGameObjectsWithTag("Block").Length);
 		Assert.Equal(18, GameObject.FindGameObjectsWithTag("Ship").Length);
+		Assert.Equal(10, Named("CubePickup(Clone)").Length);
 	}
 
 	[Fact]
