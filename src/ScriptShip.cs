@@ -182,7 +182,7 @@ public class ScriptShip : MonoBehaviour
 			xOffset = Random.Range(0f, 200f);
 		}
 		
-		if(locY > gameManager.fieldHeight - 100){
+		if(locY > gameManager.fieldHeight - 200){
 			yOffset = Random.Range(-200f, 0f);
 		}
 	

@@ -86,6 +86,21 @@ public class WorldTests : Play {
 	}
 
 	[Fact]
+	public void ShipsNearTheCeilingOrAWallAreTurnedBackIn () {
+		ScriptShip[] ships = Ships();
+		ships[0].transform.position = new Vector3(0, 960, -3000);
+		ships[1].transform.position = new Vector3(950, 300, -3000);
+		foreach (ScriptShip ship in ships.Take(2)) {
+			SetField(ship, "timeOffset", 1000f);
+			SetField(ship, "xOffset", 55f);
+			SetField(ship, "yOffset", 55f);
+		}
+		Host.Frame();
+		Assert.InRange((float)Field(ships[0], "yOffset"), -200f, 0f);
+		Assert.InRange((float)Field(ships[1], "xOffset"), -200f, 0f);
+	}
+
+	[Fact]
 	public void ShipsShootTheNearestEnemyShipAndCountTheirDeathOnce () {
 		// The teams start at the field's two ends; here they start within range.
 		foreach (ScriptShip ship in Ships()) ship.transform.position = new Vector3(0, 300, ship.team == 0 ? 500 : -500);
