@@ -43,7 +43,7 @@ public class CreateShape : MonoBehaviour {
 	int CheckBlock (Vector3 position, float height) {
 		int doMake = 0;
 		RaycastHit hit = new RaycastHit();
-		Physics.Raycast(new Vector3(position.x, position.y-height/2, position.z), Vector3.down, out hit, 1000);
+		Physics.Raycast(new Vector3(position.x, position.y, position.z), Vector3.down, out hit, 1000);
 		if (hit.transform == null) {
 			doMake = 1;
 			return doMake;

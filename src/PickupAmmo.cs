@@ -56,6 +56,7 @@ public class PickupAmmo : MonoBehaviour {
 			audio.PlayOneShot(soundPickup, 1.0f);
 			// The delay lets the pickup sound finish before the object goes.
 			Destroy(this.gameObject, 2.0f);
+			collider.enabled = false;
 		}
 	}
 }

@@ -71,6 +71,7 @@ public class PickupCube : MonoBehaviour {
 				// Plays on the player's source because this object is destroyed right after.
 				audioSources[6].PlayOneShot(flyer_pickup, 0.3f);
 				
+				bool ammoFull = playerMove.weaponAmmoCount[4] >= 12 && playerMove.weaponAmmoCount[3] >= 50;
 				// Each refill applies only while under its threshold and can overshoot it: 11
 				// rockets becomes 14.
 				if (playerMove.weaponAmmoCount[4] < 12) {
@@ -81,7 +82,7 @@ public class PickupCube : MonoBehaviour {
 				}
 				
 				// Ammo already full earns 50 points instead, but only while time bonus remains.
-				if (playerMove.weaponAmmoCount[4] >= 12 && playerMove.weaponAmmoCount[3] >= 50 && gameManager.timeBonus > 0) {
+				if (ammoFull && gameManager.timeBonus > 0) {
 					gameManager.score += 50;
 				}
 				

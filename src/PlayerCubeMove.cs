@@ -194,9 +194,9 @@ public class PlayerCubeMove : MonoBehaviour {
 				if (hit.rigidbody)
 				{
 					float distance = (hit.transform.position - transform.position).magnitude;
-					// Falloff is measured against the unscaled 500 radius. An enemy 250 away takes
-					// (int)(130 * 0.5) = 65.
-					float value = 1.0f - (distance / radius);
+					// Falloff is measured against the unscaled 500 radius, and is never below 0. An
+					// enemy 250 away takes (int)(130 * 0.5) = 65.
+					float value = Mathf.Max(0f, 1.0f - (distance / radius));
 					int damage = (int)(130f * value);
 					hit.rigidbody.AddExplosionForce(power, explosionPos, radius * explodeSize, 3.0F);
 					SphereEnemy thisEnemy = hit.transform.GetComponent<SphereEnemy>();

@@ -429,7 +429,7 @@ public class PlayerMove : MonoBehaviour {
 		
 		//grapple
 		
-		if(Input.GetMouseButtonDown(1) || Input.GetKeyDown(KeyCode.E) && Screen.lockCursor)
+		if((Input.GetMouseButtonDown(1) || Input.GetKeyDown(KeyCode.E)) && Screen.lockCursor)
 		{
 			
 			if(myGuiTextMessage.text != string.Empty)

@@ -94,6 +94,7 @@ public class RocketExplode : MonoBehaviour {
 					return;					
 				}
 	
+					mesh.renderer.enabled = false;
 					StartCoroutine(WaitExplode());
 
 

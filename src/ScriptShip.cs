@@ -372,6 +372,6 @@ public class ScriptShip : MonoBehaviour
 	public Texture mainTex;
 	public Material myMat;
 	float newShieldRot;
-	float maxAngularSpeedDegrees;
+	float maxAngularSpeedDegrees = 2.0f;
 		
 }

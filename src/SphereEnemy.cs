@@ -96,6 +96,7 @@ public class SphereEnemy : MonoBehaviour {
 		}
 		// Incremented after the type is chosen, so the next enemy gets the next id.
 		gameManager.enemyId++;
+		timeDamage = Time.time;
 	}
 	
 	IEnumerator WaitLight() {
@@ -126,6 +127,7 @@ public class SphereEnemy : MonoBehaviour {
 			timeCourse += waitCourse;
 			// A block whose red channel is below 0.1 counts as spent, so a new target is picked.
 			if(targetBlock == null || targetBlock.renderer.material.color.r<.1){
+				targetBlock = null;
 				GameObject[] blocks;
 				blocks = GameObject.FindGameObjectsWithTag("Block");
 				// Takes the first usable block within 500 units in array order, not the nearest
@@ -166,6 +168,7 @@ public class SphereEnemy : MonoBehaviour {
 			foreach(GameObject block in blocks){
 				float blockDist = Vector3.Distance(transform.position, block.transform.position);
 				if(blockDist < damageDist){
+					block.renderer.material.color = new Color(block.renderer.material.color.r - damageAmt, block.renderer.material.color.g - damageAmt, block.renderer.material.color.b - damageAmt);
 					// However many blocks are in range, the sound and the light flash fire at most
 					// once per tick. The sound plays only within 300 units of the player.
 					if(!playedOnce){

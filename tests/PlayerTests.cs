@@ -169,14 +169,18 @@ public class PlayerTests : Play {
 	public void CrashShowsThePlaneEffectBlastsEnemiesAndDamagesShips () {
 		PlayerCubeMove body = player.GetComponent<PlayerCubeMove>();
 		SphereEnemy enemy = Spawn("SphereEnemy", player.transform.position + new Vector3(100, 0, 0)).GetComponent<SphereEnemy>();
-		enemy.enabled = false;
 		enemy.health = 300;
+		// A crash above 200 units/s searches past 500, where the falloff would turn negative.
+		SphereEnemy far = Spawn("SphereEnemy", player.transform.position + new Vector3(700, 0, 0)).GetComponent<SphereEnemy>();
+		far.health = 300;
+		// Held still, so that no enemy of the level dies of the blasts and scores.
+		foreach (SphereEnemy other in All<SphereEnemy>()) other.enabled = false;
 		Block(player.transform.position, new Vector3(20, 20, 20));
-		body.lastVel = new Vector3(0, 0, 100);
+		body.lastVel = new Vector3(0, 0, 300);
 		Host.Frame();
-		Assert.Equal(15f, GameObject.Find("PlaneFX").GetComponent<PlaneFX>().fxSize);
+		Assert.Equal(45f, GameObject.Find("PlaneFX").GetComponent<PlaneFX>().fxSize);
 		Assert.True(Get<MeshRenderer>("PlaneFX").enabled);
-		Assert.Equal(300 - 104, enemy.health);
+		Assert.Equal((300 - 104, 300), (enemy.health, far.health));
 		Assert.True(enemy.rigidbody.velocity.x > 50f);
 		ScriptShip ship = GameObject.FindGameObjectsWithTag("Ship")[0].GetComponent<ScriptShip>();
 		ship.enabled = false;

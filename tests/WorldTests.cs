@@ -61,7 +61,11 @@ public class WorldTests : Play {
 		Assert.True(cubes[1] == null && cubes[2] == null);
 		Assert.Equal(13, playerMove.weaponAmmoCount[4]);
 		Assert.Equal(52, playerMove.weaponAmmoCount[3]);
-		Assert.Equal(50, game.score);
+		// Points come only for ammo that was already full, not for a refill that fills it.
+		Assert.Equal(0, game.score);
+		cubes[3].transform.position = at + new Vector3(0, 0, -20);
+		Host.Frame();
+		Assert.Equal((13, 50), (playerMove.weaponAmmoCount[4], game.score));
 		Host.Frame();
 		Assert.Equal(10, Named("CubePickup(Clone)").Length);
 	}
@@ -83,6 +87,11 @@ public class WorldTests : Play {
 		Host.Frame();
 		Assert.InRange(ships[0].transform.position.z, -6990, -6960);
 		Assert.InRange(ships[1].transform.position.z, 770, 790);
+		// Ids from 18 up take a random size and still turn.
+		ScriptShip late = Spawn("SphereShip", new Vector3(0, 300, -3000)).GetComponent<ScriptShip>();
+		Host.Frames(10);
+		Assert.Equal(18, late.shipId);
+		Assert.True(Vector3.Angle(late.transform.forward, Vector3.forward) > 1f);
 	}
 
 	[Fact]
@@ -186,7 +195,9 @@ public class WorldTests : Play {
 		cylinder.AddComponent<MeshRenderer>();
 		cylinder.transform.parent = rocket.transform;
 		rocket.transform.position = new Vector3(0, 800, 650);
+		// Two blocks entered in the same step still make one explosion.
 		Block(new Vector3(0, 800, 690), new Vector3(20, 20, 20));
+		Block(new Vector3(5, 800, 690), new Vector3(20, 20, 20));
 		SphereEnemy enemy = Spawn("SphereEnemy", new Vector3(30, 800, 680)).GetComponent<SphereEnemy>();
 		enemy.enabled = false;
 		enemy.health = 300;
@@ -194,6 +205,7 @@ public class WorldTests : Play {
 		Assert.True(rocket.rigidbody.velocity.z > 20f);
 		Assert.InRange(rocket.light.intensity, 0.1f, 5f);
 		for (int i = 0; i < 60 && cylinder.renderer.enabled; i++) Host.Frame();
+		Host.Frame();
 		Assert.False(cylinder.renderer.enabled);
 		Assert.Equal((Color.red, 100f, Vector3.zero), (rocket.light.color, rocket.light.range, rocket.rigidbody.velocity));
 		Host.Frames(75);
@@ -216,9 +228,12 @@ public class WorldTests : Play {
 	[Fact]
 	public void EnemyHeadsForABlockAndItsDeathScoresOnce () {
 		Block(new Vector3(0, 300, -200), new Vector3(20, 20, 20));
+		GameObject near = Block(new Vector3(40, 300, 0), new Vector3(20, 20, 20));
 		game.enemyId = 1;
 		SphereEnemy enemy = Spawn("SphereEnemy", new Vector3(0, 300, 0)).GetComponent<SphereEnemy>();
-		Host.Frame();
+		Host.Frames(2);
+		// A Soldier's damage tick darkens each block within 50 by 0.1.
+		Assert.Equal(0.9f, near.renderer.material.color.r, 3);
 		Assert.Equal(EnemyType.Soldier, enemy.enemyType);
 		GameObject block = (GameObject)Field(enemy, "targetBlock");
 		Assert.True(Vector3.Distance(block.transform.position, enemy.transform.position) < 500);

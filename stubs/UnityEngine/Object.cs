@@ -162,6 +162,7 @@ namespace UnityEngine {
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Light light { get { return gameObject.light; } }
+		public Collider collider { get { return gameObject.collider; } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
