@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour {
 			Screen.lockCursor = true;
 		}
 		
-		//Set main game loop timeScore/timeWaveatch here
+		//Set main game loop timeScore/timeWave stopwatch here
 		if (Time.time > timeScore) {
 			// The block count, time bonus and HUD refresh once per second.
 			timeScore = Time.time + waitScore;

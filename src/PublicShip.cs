@@ -22,7 +22,7 @@ public class PublicShip : MonoBehaviour
 
 	/// <summary>
 	/// Shield absorbs damage while above 20; at or below 20 the same hit also reaches health. A hit
-	/// on 25 shield leaves -35 shield and health untouched.
+	/// of 60 on 25 shield leaves -35 shield and takes 60 from health.
 	/// </summary>
 	public void ApplyDamage(int damageAmt, GameObject ship, int ignoreId, GameObject explode1){
 		if(ship.gameObject.GetComponent<ScriptShip>().shield > 0){
