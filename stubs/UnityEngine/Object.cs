@@ -205,14 +205,14 @@ namespace UnityEngine {
 	public sealed class Transform : Component {
 		internal List<Transform> children = new List<Transform>();
 		Transform parentTransform;
-		Vector3 position0;
-		Quaternion rotation0 = Quaternion.identity;
-		Vector3 scale0 = Vector3.one;
+		Vector3 localPositionValue;
+		Quaternion localRotationValue = Quaternion.identity;
+		Vector3 localScaleValue = Vector3.one;
 		// Counts the changes, so that physics can keep a collider's box while it stays put.
 		internal int version;
-		public Vector3 localPosition { get { return position0; } set { position0 = value; version++; } }
-		public Quaternion localRotation { get { return rotation0; } set { rotation0 = value; version++; } }
-		public Vector3 localScale { get { return scale0; } set { scale0 = value; version++; } }
+		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; version++; } }
+		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; version++; } }
+		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; version++; } }
 
 		public Transform parent {
 			get { return parentTransform; }

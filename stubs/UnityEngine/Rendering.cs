@@ -78,11 +78,11 @@ namespace UnityEngine {
 		public void RecalculateBounds() { }
 		public void Optimize() { }
 
-		Vector3[] boxOf;
+		Vector3[] boxVertices;
 		Vector3 boxMin, boxMax;
 		internal bool LocalBox(out Vector3 min, out Vector3 max) {
-			if (boxOf != vertices && vertices.Length > 0) {
-				boxOf = vertices;
+			if (boxVertices != vertices && vertices.Length > 0) {
+				boxVertices = vertices;
 				boxMin = new Vector3(vertices.Min(v => v.x), vertices.Min(v => v.y), vertices.Min(v => v.z));
 				boxMax = new Vector3(vertices.Max(v => v.x), vertices.Max(v => v.y), vertices.Max(v => v.z));
 			}
